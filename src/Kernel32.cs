@@ -118,7 +118,7 @@ namespace Lanviro
 		{
 			// Values up to 65535 are integer resource IDs rather than string pointers. For
 			// example, 10 is an ID and any larger value is read as the address of a string.
-			return (((uint)val.ToInt32()) > 65535)? false:true;
+			return (((ulong)val.ToInt64()) > 65535)? false:true;
 		}
 		
 		/// <summary>

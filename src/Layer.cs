@@ -200,9 +200,9 @@ namespace Lanviro
 
 		    double arc = Math.Atan((double) (center.Y - newPoint.Y)/(double) (newPoint.X - center.X));
             if(newPoint.X - center.X < 0)
-                arc += 180d;
+                arc += Math.PI;
 
-            arc += getCorrectAngle();
+            arc += getCorrectAngle() * Math.PI / 180;
          
 
             newPoint.X = center.X + (int) (radius * Math.Cos(arc));
@@ -227,14 +227,14 @@ namespace Lanviro
 			{
 				angle = 360-angle;
 			}
-			// These range checks test the stored Angle, not the adjusted value. Without flips, -30
-			// becomes 330 and 400 becomes 40.
-			if (layerProp.Angle < 0)
+			// These range checks wrap the adjusted angle. Without flips, -30 becomes 330 and 400
+			// becomes 40; with one flip, -30 becomes 30.
+			if (angle < 0)
 			{
 				angle = 360+angle;
 			}
 			
-			if (layerProp.Angle > 360		)
+			if (angle > 360		)
 			{
 				angle = angle - 360;
 			}

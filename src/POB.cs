@@ -80,10 +80,9 @@ namespace Lanviro
 				if (value != null)
 				{
 					// Bitmap built from a stream needs that stream for as long as it lives, so the
-					// stream is disposed right after construction.
+					// stream is kept open.
 					MemoryStream ms = new MemoryStream(value);
 					bm = new Bitmap(ms);
-					ms.Dispose();
 				}
 				else
 					bm = null;
@@ -196,10 +195,9 @@ namespace Lanviro
         {
             this.Header.Populate(br);
 
-            // The palette length comes from biClrUsed alone; a value of zero leaves Colors empty
-            // and reads nothing here.
-            this.Colors = new RGBQUAD[this.Header.biClrUsed];
-            for (int i = 0; i < this.Header.biClrUsed; i++)
+            // biClrUsed 0 means the full palette for 8 bits or fewer, so 16 entries at 4 bits.
+            this.Colors = new RGBQUAD[this.Header.biClrUsed == 0 && this.Header.biBitCount <= 8 ? 1 << this.Header.biBitCount : (int)this.Header.biClrUsed];
+            for (int i = 0; i < this.Colors.Length; i++)
             {
                 this.Colors[i].Populate(br);
             }
@@ -246,9 +244,12 @@ namespace Lanviro
 
         public void Save (BinaryWriter bw)
         {
-            // The palette is not written here, so a saved image only reads back the same way when
-            // Colors is empty.
+            // The palette is written between the header and the masks, where Populate reads it.
             this.Header.Save(bw);
+            for (int i = 0; i < this.Colors.Length; i++)
+            {
+                this.Colors[i].Save(bw);
+            }
             bw.Write(this.XOR);
             bw.Write(this.AND);
         }

@@ -1,0 +1,9 @@
+namespace Lanviro.Utils
+{
+  /// <summary>
+  /// The index of the value that GetSystemMetrics reads.
+  /// </summary>
+  public enum SystemMetric
+  {
+  }
+}
