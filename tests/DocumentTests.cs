@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Drawing;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
