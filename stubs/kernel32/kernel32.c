@@ -47,12 +47,12 @@ int EnumResourceNamesW(void *module, const uint16_t *type, enum_name_proc proc, 
 	return found;
 }
 
-/* A name up to 65535 is a resource ID; the type is an ASCII string. */
+/* The name is a resource ID (a string name matches none); the type is an ASCII string. */
 void *FindResource(void *module, const char *name, const char *type)
 {
 	const struct stub_resource *r;
 	for (r = resources(module); r && r->type; r++)
-		if ((uintptr_t)name <= 65535 && (uintptr_t)name == r->id && strcmp(type, r->type) == 0)
+		if ((uintptr_t)name == r->id && strcmp(type, r->type) == 0)
 			return (void *)r;
 	return 0;
 }
