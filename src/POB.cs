@@ -137,6 +137,14 @@ namespace Lanviro
 
 		[XmlElement("CurrentColor")]
 		public Color CurrentColor = Color.Black;
+		/// <summary>
+		/// XML form of CurrentColor as an ARGB int; it loads after the empty CurrentColor element.
+		/// </summary>
+		public int CColor
+		{
+			get { return CurrentColor.ToArgb(); }
+			set { CurrentColor = Color.FromArgb(value); }
+		}
 
 		[XmlArray("POBItems")]
 		[XmlArrayItem("POBItem_XML", typeof(POBItem_XML))]

@@ -56,11 +56,13 @@ public class DocumentTests
 
 		POB_XML document = new POB_XML();
 		document.thumb = Filled(16, 16, Color.Gray);
+		document.CurrentColor = Color.Teal;
 		document.addImg(imaging);
 		document.addImg(text);
 		POB_XML loaded = SaveAndLoad(document);
 
 		AssertSamePixels(document.thumb, loaded.thumb);
+		Assert.Equal(Color.Teal.ToArgb(), loaded.CurrentColor.ToArgb());
 		Assert.Equal(2, loaded.POBItems.Count);
 		POBItem_XML first = (POBItem_XML)loaded.POBItems[0];
 		AssertSamePixels(imaging.bm, first.bm);
@@ -102,6 +104,7 @@ public class DocumentTests
 		older.Type = LayerType.Brush;
 		older.Hide = true;
 		POB pob = new POB();
+		pob.currentColor = Color.Navy;
 		pob.pobItems.Add(new POBItem(Filled(6, 4, Color.Red), new Point(5, 6), 30f, true, false, older));
 
 		BinaryFormatter formatter = new BinaryFormatter();
@@ -110,6 +113,7 @@ public class DocumentTests
 		stream.Position = 0;
 		POB_XML converted = SaveAndLoad(new POB_XML((POB)formatter.Deserialize(stream)));
 
+		Assert.Equal(Color.Navy.ToArgb(), converted.CurrentColor.ToArgb());
 		POBItem_XML item = (POBItem_XML)Assert.Single(converted.POBItems);
 		AssertSamePixels(((POBItem)pob.pobItems[0]).bm, item.bm);
 		LayerPropertyBase property = item.lprop;
