@@ -27,7 +27,7 @@ public class LayerTests
 
 	static Color At(LayerImageWrapper wrapper, int x, int y)
 	{
-		return Color.FromArgb(wrapper.bmp.GetPixel(x, y).ToArgb());
+		return wrapper.bmp.GetPixel(x, y);
 	}
 
 	[Fact]
