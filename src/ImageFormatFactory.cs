@@ -14,7 +14,7 @@ namespace Lanviro
 		/// </summary>
 		public static ImageFormat GetImageFormatFromExt(string fileExt)
 		{
-			switch(fileExt.ToUpper())
+			switch(fileExt.ToUpperInvariant())
 			{
 				case ".JPG":
 					return ImageFormat.Jpeg;
@@ -43,7 +43,7 @@ namespace Lanviro
 		/// </summary>
 		public static string GetImageCodecStrFromExt(string fileExt)
 		{
-			switch(fileExt.ToUpper())
+			switch(fileExt.ToUpperInvariant())
 			{
 				case ".JPG": 
 					return "image/jpeg";
@@ -56,7 +56,7 @@ namespace Lanviro
 				case ".TIF":
 					return "image/tiff";
 				case ".ICO":
-					return "image/icon";
+					return "image/x-icon";
 				case ".PNG":
 					return "image/png";
 				case ".PDF":

@@ -43,7 +43,7 @@ namespace Lanviro
 			);
 
 		// load dll
-		[DllImport("kernel32.dll", CharSet = CharSet.Auto)]
+		[DllImport("kernel32.dll", CharSet = CharSet.Auto, SetLastError = true)]
 		static extern IntPtr LoadLibraryEx(string dllFilePath, IntPtr hFile, uint dwFlags);
 
 		// free dll
@@ -256,8 +256,9 @@ namespace Lanviro
 						}
 						
 						// The entry point value must be a string. Leading and trailing dots are
-						// removed, so ".Main." becomes "Main".
-						string strEntryPoint = ((string)pluginHashTable[Parser_8BF.ENTRYPOINT]).Trim(new char[]{'.'});
+						// removed, so ".Main." becomes "Main"; with no table or no entry point the
+						// name is empty and the lookup fails.
+						string strEntryPoint = pluginHashTable == null ? "" : ((string)pluginHashTable[Parser_8BF.ENTRYPOINT] ?? "").Trim(new char[]{'.'});
 						IntPtr funcPtr = GetProcAddress(hInstance, strEntryPoint);
 						if (funcPtr != IntPtr.Zero)
 						{
@@ -266,6 +267,7 @@ namespace Lanviro
 						else
 						{
 							MessageBox.Show("failed getting entrypoint "+ strEntryPoint);
+							return true;
 						}
 						
 						// Starts at 0, so a value the plug-in leaves unset reads back as 0.
@@ -291,7 +293,7 @@ namespace Lanviro
 		/// </summary>
 		public static void show8BF(string filterPath)
 		{
-			IntPtr dllHandle;
+			IntPtr dllHandle = IntPtr.Zero;
 			EnumResNameProc  myNameProc = new EnumResNameProc(Enum_names);
 			try
 			{
@@ -303,14 +305,18 @@ namespace Lanviro
 					// nothing runs in between.
 					MessageBox.Show("error: " + Marshal.GetLastWin32Error());
 				}	
-				// Function pointers taken from this handle are no longer valid after it is freed.
-				FreeLibrary(dllHandle);
 			}
 			catch(ApplicationException ex)
 			{
 				MessageBox.Show(ex.Message, "There was an error during dll loading", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				// Rethrows after showing the message, so the caller still sees the load failure.
 				throw ex;
+			}
+			finally
+			{
+				// Function pointers taken from this handle are no longer valid after it is freed.
+				if (dllHandle != IntPtr.Zero)
+					FreeLibrary(dllHandle);
 			}
 		}
 			

@@ -301,19 +301,20 @@ namespace Lanviro
                     using (Bitmap maskImg = ImageUtil.ResizeBitmap(ImageUtil.ConvertToGrayscale(layerProp.MaskImage), maskPlacement.Width, maskPlacement.Height, true))
                     {
                         // The placement is clipped to the image, and the mask is skipped when
-                        // nothing overlaps.
+                        // nothing overlaps. A negative origin gives the offset into the mask.
+                        Point maskOrigin = maskPlacement.Location;
                         maskPlacement.Intersect(new Rectangle(0, 0, trnsImg.Width, trnsImg.Height));
                         if (maskPlacement.Width > 0 && maskPlacement.Height > 0)
                         {
                             Rectangle maskPlacement2 = maskPlacement;
                             if (maskPlacement2.X > 0)
                                 maskPlacement2.X = 0;
-                            else if (maskPlacement2.X < 0)
-                                maskPlacement2.X = -maskPlacement2.X;
+                            else if (maskOrigin.X < 0)
+                                maskPlacement2.X = -maskOrigin.X;
                             if (maskPlacement2.Y > 0)
                                 maskPlacement2.Y = 0;
-                            else if (maskPlacement2.Y < 0)
-                                maskPlacement2.Y = -maskPlacement2.Y;
+                            else if (maskOrigin.Y < 0)
+                                maskPlacement2.Y = -maskOrigin.Y;
 
                             ImageUtil.AppyGrayScaleMask(
                                 trnsImg,
@@ -342,7 +343,8 @@ namespace Lanviro
                 float angle = getCorrectAngle();
                 if (Math.Abs(angle - 0f) >= 1f)
                 {
-                    trnsImg = ImageUtil.RotateImage(trnsImg, angle);
+                    using (Bitmap unrotated = trnsImg)
+                        trnsImg = ImageUtil.RotateImage(unrotated, angle);
                 }
                 
             }
@@ -357,7 +359,7 @@ namespace Lanviro
                 // ShadowY -3 gives 105x83, with the shadow drawn at (5,0) and the image at (0,3).
                 Bitmap result = new Bitmap(trnsImg.Width + Math.Abs(layerProp.ShadowX), trnsImg.Height + Math.Abs(layerProp.ShadowY));
                 Bitmap shadow = ImageUtil.CreateShadowImage(trnsImg);
-                shadow = ImageUtil.GetBluredImage(shadow, 6, false);
+                shadow = ImageUtil.GetBluredImage(shadow, 6, true);
                 Graphics g = Graphics.FromImage(result);
 
                 ColorMatrix cmShadow = new ColorMatrix();
@@ -378,6 +380,9 @@ namespace Lanviro
                 g.DrawImage(trnsImg, destPara2, src, GraphicsUnit.Pixel);
 
                 g.Dispose();
+                shadow.Dispose();
+                if ((object) trnsImg != (object) bm)
+                    trnsImg.Dispose();
 
                 trnsImg = result;
             }

@@ -119,6 +119,12 @@ public class LayerTests
 		Assert.Equal(255, wrapper.bmp.GetPixel(3, 5).A);
 		Assert.Equal(0, wrapper.bmp.GetPixel(16, 5).A);
 		Assert.Equal(255, layer.bm.GetPixel(16, 5).A);
+
+		// Moved 10 left, the mask's dark right half lies over the image's left half.
+		layer.layerProp.MaskRectangle = new Rectangle(-10, 0, 0, 0);
+		layer.UpdateTransformedImg();
+		Assert.Equal(0, layer.transformedLayerImg.bmp.GetPixel(3, 5).A);
+		Assert.Equal(255, layer.transformedLayerImg.bmp.GetPixel(16, 5).A);
 	}
 
 	[Fact]

@@ -167,8 +167,9 @@ namespace Lanviro.Coloring.Controls
                     // Filling Colors...
                     if ( PaletteHT.ContainsKey( i * GridsPerRow + j ) )
                     {
+                        using ( SolidBrush myBrush = new SolidBrush ( (Color)PaletteHT[i * GridsPerRow + j] ) )
                         g.FillRectangle( 
-                            new SolidBrush ( (Color)PaletteHT[i * GridsPerRow + j] ) , 
+                            myBrush , 
                             j * PaletteGridSize + 1, i * PaletteGridSize + 1, PaletteGridSize - 2, PaletteGridSize - 2 );
                     }
                     
@@ -186,29 +187,32 @@ namespace Lanviro.Coloring.Controls
                 if ( PaletteHT.ContainsKey( currentGridNumber ) )
                 {
                     Color myColor = (Color)PaletteHT[currentGridNumber];
-                    g.DrawLine( new Pen ( myColor ), 
+                    Pen myPen = new Pen ( myColor );
+                    g.DrawLine( myPen, 
                         new Point ( c * PaletteGridSize, r * PaletteGridSize ), 
                         new Point ( ( c + 1 ) * PaletteGridSize - 1, r * PaletteGridSize ) );
-                    g.DrawLine( new Pen ( myColor ), 
+                    g.DrawLine( myPen, 
                         new Point ( c * PaletteGridSize, r * PaletteGridSize ), 
                         new Point ( c * PaletteGridSize, ( r + 1 ) * PaletteGridSize - 1 ) );
-                    g.DrawLine( new Pen ( myColor ), 
+                    g.DrawLine( myPen, 
                         new Point ( ( c + 1 ) * PaletteGridSize - 1, ( r + 1 ) * PaletteGridSize - 1 ), 
                         new Point ( ( c + 1 ) * PaletteGridSize - 1, r * PaletteGridSize ) );
-                    g.DrawLine( new Pen ( myColor ), 
+                    g.DrawLine( myPen, 
                         new Point ( ( c + 1 ) * PaletteGridSize - 1, ( r + 1 ) * PaletteGridSize - 1 ), 
                         new Point ( c * PaletteGridSize, ( r + 1 ) * PaletteGridSize - 1 ) );
+                    myPen.Dispose();
                 }
             }
         }
 
         /// <summary>
         /// Integer division snaps the point to a cell. Example: point (40, 20) with 15-pixel cells
-        /// and 8 per row gives row 1, column 2, so index 10.
+        /// and 8 per row gives row 1, column 2, so index 10. The partial strip at the right edge
+        /// counts as the row's last cell.
         /// </summary>
         public int GetCurrentPointGridNumber(Point p)
         {
-            return (int)( p.Y / PaletteGridSize * GridsPerRow + p.X / PaletteGridSize );
+            return (int)( p.Y / PaletteGridSize * GridsPerRow + Math.Min( p.X / PaletteGridSize, GridsPerRow - 1 ) );
         }
         /// <summary>
         /// Returns Color.Empty for a cell without a swatch, and callers test IsEmpty to tell the
