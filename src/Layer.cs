@@ -77,19 +77,19 @@ namespace Lanviro
 			//pyth
             double radius = (float) Math.Sqrt(Math.Pow(Math.Abs(newPoint.X - center.X), 2) + Math.Pow(Math.Abs(newPoint.Y - center.Y), 2));
 
-			//determine which trigon
-            int trigon = 1;//1=top right
+			//determine which quadrant
+            int quadrant = 1;//1=top right
             if (newPoint.X >= center.X && newPoint.Y >= center.Y)
 			{
-                trigon = 4; //bottom right
+                quadrant = 4; //bottom right
 			}
             else if (newPoint.X <= center.X && newPoint.Y < center.Y)
 			{
-                trigon = 2; //top left
+                quadrant = 2; //top left
 			}
             else if (newPoint.X <= center.X && newPoint.Y >= center.Y)
 			{
-                trigon = 3; //bottom left
+                quadrant = 3; //bottom left
 			}
 
             // This is the unsigned angle from the horizontal, from 0 to 90. The quadrant found
@@ -98,11 +98,11 @@ namespace Lanviro
             float arc = (float)Math.Atan(Math.Abs(center.Y - newPoint.Y) / Math.Abs(newPoint.X - center.X));
 			//first convert arc to angle in terms of straight line in the circle
             float degree = 0;
-            if (trigon == 1) {
+            if (quadrant == 1) {
                 degree = (float)(arc * (180 / Math.PI));
-            }else if (trigon == 4) {
+            }else if (quadrant == 4) {
                 degree = -(float)(arc * (180 / Math.PI));
-            }else if (trigon == 2) {
+            }else if (quadrant == 2) {
                 degree = 180 - (float)(arc * (180 / Math.PI));
             }else{
                 degree = 180 + (float)(arc * (180 / Math.PI));
@@ -253,7 +253,7 @@ namespace Lanviro
             return 
                 layerProp.X_Flip || 
                 layerProp.Y_Flip || 
-                Math.Abs(this.getCorrectAngle() - 0f) >= 1f ||
+                Math.Abs(this.getCorrectAngle()) >= 1f ||
                 (layerProp.TemplateLayer && layerProp.MaskImage != null);
 		}
 
@@ -306,19 +306,19 @@ namespace Lanviro
                         maskPlacement.Intersect(new Rectangle(0, 0, trnsImg.Width, trnsImg.Height));
                         if (maskPlacement.Width > 0 && maskPlacement.Height > 0)
                         {
-                            Rectangle maskPlacement2 = maskPlacement;
-                            if (maskPlacement2.X > 0)
-                                maskPlacement2.X = 0;
+                            Rectangle maskSource = maskPlacement;
+                            if (maskSource.X > 0)
+                                maskSource.X = 0;
                             else if (maskOrigin.X < 0)
-                                maskPlacement2.X = -maskOrigin.X;
-                            if (maskPlacement2.Y > 0)
-                                maskPlacement2.Y = 0;
+                                maskSource.X = -maskOrigin.X;
+                            if (maskSource.Y > 0)
+                                maskSource.Y = 0;
                             else if (maskOrigin.Y < 0)
-                                maskPlacement2.Y = -maskOrigin.Y;
+                                maskSource.Y = -maskOrigin.Y;
 
                             ImageUtil.AppyGrayScaleMask(
                                 trnsImg,
-                                maskImg.Clone(maskPlacement2, PixelFormat.Format32bppArgb),
+                                maskImg.Clone(maskSource, PixelFormat.Format32bppArgb),
                                 maskPlacement,
                                 layerProp.Opacity,
                                 true, // apply brightness
@@ -341,7 +341,7 @@ namespace Lanviro
                     trnsImg.RotateFlip(RotateFlipType.Rotate180FlipX);
                 }
                 float angle = getCorrectAngle();
-                if (Math.Abs(angle - 0f) >= 1f)
+                if (Math.Abs(angle) >= 1f)
                 {
                     using (Bitmap unrotated = trnsImg)
                         trnsImg = ImageUtil.RotateImage(unrotated, angle);
@@ -368,20 +368,20 @@ namespace Lanviro
                 Rectangle dest = new Rectangle(Math.Max(0, layerProp.ShadowX), Math.Max(0, layerProp.ShadowY), trnsImg.Width, trnsImg.Height);
                 PointF[] destPara = { new PointF(dest.X, dest.Y), new PointF(dest.X + dest.Width, dest.Y), new PointF(dest.X, dest.Y + dest.Height) };
                 // ShadowOpacity is a percentage scaled onto alpha, so 50 gives 0.5.
-                cmShadow.Matrix33 = (float)layerProp.ShadowOpacity * 0.01f;
+                cmShadow.Matrix33 = layerProp.ShadowOpacity * 0.01f;
                 ImageAttributes iaShadow = ImageUtil.getTransImageAttr(layerProp.TPColor, cmShadow, layerProp.TPRangeRed, layerProp.TPRangeGreen, layerProp.TPRangeBlue, true);
 
                 // The shadow is drawn first so the image lands on top of it.
                 g.DrawImage(shadow, destPara, src, GraphicsUnit.Pixel, iaShadow);
 
                 src = new Rectangle(0, 0, trnsImg.Width, trnsImg.Height);
-                Rectangle dest2 = new Rectangle(Math.Max(0, -layerProp.ShadowX), Math.Max(0, -layerProp.ShadowY), trnsImg.Width, trnsImg.Height);
-                PointF[] destPara2 = { new PointF(dest2.X, dest2.Y), new PointF(dest2.X + dest2.Width, dest2.Y), new PointF(dest2.X, dest2.Y + dest2.Height) };
-                g.DrawImage(trnsImg, destPara2, src, GraphicsUnit.Pixel);
+                Rectangle imageDest = new Rectangle(Math.Max(0, -layerProp.ShadowX), Math.Max(0, -layerProp.ShadowY), trnsImg.Width, trnsImg.Height);
+                PointF[] imageDestPara = { new PointF(imageDest.X, imageDest.Y), new PointF(imageDest.X + imageDest.Width, imageDest.Y), new PointF(imageDest.X, imageDest.Y + imageDest.Height) };
+                g.DrawImage(trnsImg, imageDestPara, src, GraphicsUnit.Pixel);
 
                 g.Dispose();
                 shadow.Dispose();
-                if ((object) trnsImg != (object) bm)
+                if (trnsImg != bm)
                     trnsImg.Dispose();
 
                 trnsImg = result;
@@ -397,7 +397,7 @@ namespace Lanviro
             
 			// The last flag is true only when no transform and no shadow were applied, so the
 			// wrapper holds the layer's own bm rather than a copy.
-			this.transformedLayerImg= new LayerImageWrapper(trnsImg,transfSource, (object) bm == (object) trnsImg);
+			this.transformedLayerImg= new LayerImageWrapper(trnsImg,transfSource, bm == trnsImg);
 		}
 
 		public LayerImageWrapper GetTransformedImg()
@@ -435,11 +435,11 @@ namespace Lanviro
 			this.layerProp.Y_Flip = originLayer.layerProp.Y_Flip;
 			this.layerProp.Lock = originLayer.layerProp.Lock;
 			this.layerProp.Opacity = originLayer.layerProp.Opacity;
-			this.layerProp.TPColor = System.Drawing.Color.FromArgb((
-				int) originLayer.layerProp.TPColor.A,
-				(int) originLayer.layerProp.TPColor.R,
-				(int) originLayer.layerProp.TPColor.G,
-				(int) originLayer.layerProp.TPColor.B);
+			this.layerProp.TPColor = System.Drawing.Color.FromArgb(
+				originLayer.layerProp.TPColor.A,
+				originLayer.layerProp.TPColor.R,
+				originLayer.layerProp.TPColor.G,
+				originLayer.layerProp.TPColor.B);
 			this.layerProp.TPRangeBlue = originLayer.layerProp.TPRangeBlue;
 			this.layerProp.TPRangeGreen = originLayer.layerProp.TPRangeGreen;
 			this.layerProp.TPRangeRed = originLayer.layerProp.TPRangeRed;
