@@ -118,7 +118,7 @@ namespace Lanviro
 		{
 			// Values up to 65535 are integer resource IDs rather than string pointers. For
 			// example, 10 is an ID and any larger value is read as the address of a string.
-			return (((ulong)val.ToInt64()) > 65535)? false:true;
+			return ((ulong)val.ToInt64()) <= 65535;
 		}
 		
 		/// <summary>
@@ -182,7 +182,7 @@ namespace Lanviro
 		{
 			// With this flag, and a full path, the DLL's own directory is searched first for the
 			// libraries it depends on.
-			IntPtr dllPointer = LoadLibraryEx(dllFilePath, IntPtr.Zero, (uint)LOAD_WITH_ALTERED_SEARCH_PATH);
+			IntPtr dllPointer = LoadLibraryEx(dllFilePath, IntPtr.Zero, LOAD_WITH_ALTERED_SEARCH_PATH);
 
 			if (dllPointer == IntPtr.Zero) 
 			{
@@ -273,11 +273,11 @@ namespace Lanviro
 						// Starts at 0, so a value the plug-in leaves unset reads back as 0.
 						short error = 0;
 						AboutRecord ar = new AboutRecord();
-						int z;	//unused
+						int data;	//unused
 						//invoke with some params
 						// invokeFunc receives function pointer and function param
 						
-						InvokeFunc(funcPtr, 0, ref ar, out z, ref error);
+						InvokeFunc(funcPtr, 0, ref ar, out data, ref error);
 						MessageBox.Show("result "+ error);
 					}
 				}
