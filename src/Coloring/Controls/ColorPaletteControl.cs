@@ -125,12 +125,12 @@ namespace Lanviro.Coloring.Controls
         /// </summary>
         public void DefaultPaletteGen()
         {
-            Random randomSeed = new Random();
+            Random random = new Random();
             
             for ( int i = 0; i < this.MaxGrids/5; i ++ )
             {
                 // Fill Random Colors
-                PaletteHT.Add( i , Color.FromArgb ( randomSeed.Next( 255 ), randomSeed.Next( 255 ), randomSeed.Next( 255 ) ) );
+                PaletteHT.Add( i , Color.FromArgb ( random.Next( 255 ), random.Next( 255 ), random.Next( 255 ) ) );
             }
         }
 
@@ -212,7 +212,7 @@ namespace Lanviro.Coloring.Controls
         /// </summary>
         public int GetCurrentPointGridNumber(Point p)
         {
-            return (int)( p.Y / PaletteGridSize * GridsPerRow + Math.Min( p.X / PaletteGridSize, GridsPerRow - 1 ) );
+            return p.Y / PaletteGridSize * GridsPerRow + Math.Min( p.X / PaletteGridSize, GridsPerRow - 1 );
         }
         /// <summary>
         /// Returns Color.Empty for a cell without a swatch, and callers test IsEmpty to tell the
