@@ -142,8 +142,7 @@ namespace Lanviro
                 {
                     TypeConverter bitmapConverter =
                                   TypeDescriptor.GetConverter(_maskImage.GetType());
-                    byte[] arr = (byte[])bitmapConverter.ConvertTo(_maskImage, typeof(byte[]));
-                    return arr;
+                    return (byte[])bitmapConverter.ConvertTo(_maskImage, typeof(byte[]));
                 }
                 else
                     return null;
@@ -153,7 +152,7 @@ namespace Lanviro
             set
             {
                 if (value != null)
-                    _maskImage = new Bitmap(new MemoryStream((byte[])value));
+                    _maskImage = new Bitmap(new MemoryStream(value));
                 else
                     _maskImage = null;
             }

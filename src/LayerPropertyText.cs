@@ -145,8 +145,7 @@ namespace Lanviro
                 {
                     TypeConverter bitmapConverter =
                                   TypeDescriptor.GetConverter(_textureImage.GetType());
-                    byte[] arr = (byte[])bitmapConverter.ConvertTo(_textureImage, typeof(byte[]));
-                    return arr;
+                    return (byte[])bitmapConverter.ConvertTo(_textureImage, typeof(byte[]));
                 }
                 else
                     return null;
@@ -155,7 +154,7 @@ namespace Lanviro
             set
             {
                 if (value != null)
-                    _textureImage = new Bitmap(new MemoryStream((byte[])value));
+                    _textureImage = new Bitmap(new MemoryStream(value));
                 else
                     _textureImage = null;
             }

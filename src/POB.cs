@@ -69,8 +69,7 @@ namespace Lanviro
 					// The Bitmap type converter turns the image into encoded bytes, which is how
 					// the picture is stored inside the XML.
 					TypeConverter converter = TypeDescriptor.GetConverter(bm.GetType());
-					byte[] bmap_bytes = (byte[])(converter.ConvertTo(bm, typeof(byte[])));
-					return bmap_bytes;
+					return (byte[])converter.ConvertTo(bm, typeof(byte[]));
 				}
 				else
 					return null;
@@ -115,8 +114,7 @@ namespace Lanviro
 				if (thumb != null)
 				{
 					TypeConverter converter = TypeDescriptor.GetConverter(thumb.GetType());
-					byte[] bmap_bytes = (byte[])(converter.ConvertTo(thumb, typeof(byte[])));
-					return bmap_bytes;
+					return (byte[])converter.ConvertTo(thumb, typeof(byte[]));
 				}
 				else
 					return null;
@@ -267,27 +265,27 @@ namespace Lanviro
         {
             // Row length in bytes rounded up, then padded to a multiple of 4. Example: width 32 at
             // 24 bits gives 96 bytes, no padding; width 5 at 4 bits gives 3 bytes, padded to 4.
-            int ret1 = Convert.ToInt32(System.Math.Ceiling((this.Header.biWidth * this.Header.biBitCount)/8.0));
-            int pad = ret1%4;
+            int rowBytes = Convert.ToInt32(System.Math.Ceiling((this.Header.biWidth * this.Header.biBitCount)/8.0));
+            int pad = rowBytes%4;
 
             if (pad > 0)
-                ret1 += (4-pad);
+                rowBytes += (4-pad);
 
             // The header height covers both the XOR and AND masks, so only half of it counts as
             // image rows.
-            return ret1*(this.Header.biHeight>>1);
+            return rowBytes*(this.Header.biHeight>>1);
         }
         public int numBytesInAnd()
         {
             // The AND mask uses 1 bit per pixel. Example: width 32 gives 4 bytes per row; width 16
             // gives 2, padded to 4.
-            int ret1 = Convert.ToInt32(System.Math.Ceiling(this.Header.biWidth/8.0));
-            int pad = ret1%4;
+            int rowBytes = Convert.ToInt32(System.Math.Ceiling(this.Header.biWidth/8.0));
+            int pad = rowBytes%4;
 
             if (pad > 0)
-                ret1 += (4-pad);
+                rowBytes += (4-pad);
 
-            return ret1*(this.Header.biHeight>>1);
+            return rowBytes*(this.Header.biHeight>>1);
         }
     }
 
